@@ -387,7 +387,7 @@ public class GameController : MonoBehaviour
                 GameObject obj = hit.collider.gameObject;
 
                 if (obj.GetComponent<DescarregarCarga>()) {
-                    obj.GetComponent<DescarregarCarga>();
+                    gameController.MostrarMenuBotaoDireito(obj.transform);
                 }
             }
         }

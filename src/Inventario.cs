@@ -487,8 +487,11 @@ public class Inventario : MonoBehaviour
                                     if(estrutura.listaItens[s].GetComponent<Recurso>().tipoRecurso == listaRecursosNecessarios[n].tipoRecurso)
                                     {
                                         qtdRecursoEstrutura = estrutura.listaItens[s].quantidade; //Atualiza a qtd de recursos existentes na estrutura
-                                        contadorRecurso++;
-                                        qtdOK = true;
+                                        if(qtdRecursoEstrutura >= listaRecursosNecessarios[n].quantidade)
+                                        {
+                                            contadorRecurso++;
+                                            qtdOK = true;
+                                        }
 
                                         break;
                                     }

@@ -310,7 +310,7 @@ public class NPCController : MonoBehaviour
 
     bool IdentificaNPCAFrente()
     {
-        var colliders = Physics.OverlapSphere(transform.position - transform.forward + transform.up, 0.5f);
+        var colliders = Physics.OverlapSphere(transform.position + transform.forward + transform.up, 0.5f);
 
         foreach (var hitCollider in colliders)
         {
@@ -394,7 +394,7 @@ public class NPCController : MonoBehaviour
     private void OnDrawGizmosSelected()
     {
         Gizmos.color = Color.yellow;
-        Gizmos.DrawWireSphere(transform.position - transform.forward + transform.up, 1);
+        Gizmos.DrawWireSphere(transform.position + transform.forward + transform.up, 1);
     }
 
 }
