@@ -74,10 +74,10 @@ public class Anfitriao
                 });
                 break;
             case "click":
-                Quadro(() => Clicar(p[1], p.Length > 2 ? int.Parse(p[2]) : 0));
+                Quadro(null, () => Clicar(p[1], p.Length > 2 ? int.Parse(p[2]) : 0));
                 break;
             case "type":
-                Quadro(() =>
+                Quadro(null, () =>
                 {
                     var btn = Filho(cena.gameController.contentLojaTiozao, int.Parse(p[1])).GetComponent<BtnItemLoja>();
                     btn.inputField.text = string.Join(" ", p.Skip(2));
@@ -147,10 +147,10 @@ public class Anfitriao
         return Camera.main.WorldToScreenPoint(caixa == null ? g.transform.position : g.transform.TransformPoint(caixa.center));
     }
 
-    public void Quadro(Action entrada = null)
+    public void Quadro(Action entrada = null, Action clique = null)
     {
         entrada?.Invoke();
-        Engine.Frame(Passo);
+        Engine.Frame(Passo, clique);
         Input.Limpar();
         MostrarTextos();
         if (Engine.saiu) saida.WriteLine("[{0}] fim de jogo", Engine.quadro);

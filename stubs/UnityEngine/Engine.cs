@@ -50,7 +50,8 @@ namespace UnityEngine
 
         internal static void Registrar(GameObject g) => objetos.Add(g);
 
-        public static void Frame(float dt)
+        // clique: what the UI's event system does this frame, after Start and before Update.
+        public static void Frame(float dt, Action clique = null)
         {
             Time.deltaTime = dt;
             EventosDoMouse();
@@ -69,6 +70,14 @@ namespace UnityEngine
                         Chamar(b, "Start");
                     }
                 }
+            }
+            try
+            {
+                clique?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Registrar(e, "UI");
             }
             Passo(vivos, "Update");
             Rotinas(dt);

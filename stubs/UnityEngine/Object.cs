@@ -228,7 +228,7 @@ namespace UnityEngine
     {
         static bool Serializado(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral || Nullable.GetUnderlyingType(f.FieldType) != null) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || f.IsLiteral || Nullable.GetUnderlyingType(f.FieldType) != null) return false;
             if (f.DeclaringType.Assembly == typeof(Object).Assembly) return true;
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }

@@ -1,0 +1,70 @@
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : Jogo
+{
+    [Fact]
+    public void AndaCorreViraENaoAndaComInventarioAberto()
+    {
+        Jogar("walk -1 0 20");
+        Assert.Equal(1f, PosPlayer.x, 3);
+        Assert.True(cena.player.animator.GetBool("isWalking"));
+        Jogar("run -1 0 20", "wait 30");
+        Assert.Equal(3f, PosPlayer.x, 3);
+        Assert.False(cena.player.animator.GetBool("isWalking"));
+        Assert.InRange(cena.player.transform.eulerAngles.y, 89f, 91f);
+        Jogar("press I", "walk -1 0 20");
+        Assert.Equal(3f, PosPlayer.x, 3);
+    }
+
+    [Fact]
+    public void MesaRecebeEDevolveOItem()
+    {
+        PegarItemDoCliente();
+        Usar(cena.bancada);
+        var mesa = cena.bancada.GetComponent<DescarregarCarga>();
+        Jogar("press E", "wait 1");
+        Assert.Equal("Cadeira", mesa.item.itemName);
+        Assert.Equal("CadeiraQuebrada(Clone)", mesa.itemPrefab3D.GetChild(0).name);
+        Assert.Null(cena.player.itemNaMao);
+        Assert.Equal(0, cena.player.itemPrefab3D.childCount);
+        Jogar("press E", "wait 1");
+        Assert.True(mesa.item == null);
+        Assert.Equal(0, mesa.itemPrefab3D.childCount);
+        Assert.Equal("Cadeira", cena.player.itemNaMao.itemName);
+        Assert.True(cena.player.carryingObjects);
+    }
+
+    [Fact]
+    public void InventarioAbreComUmSlotPorItemEFecha()
+    {
+        ColetarMadeira();
+        Jogar("press I");
+        Assert.True(cena.inventario.UIInventario.activeSelf);
+        var slot = Assert.Single(ChildrenOf(cena.inventario.contentTransform)).GetComponent<SlotInventarioUI>();
+        Assert.Equal("3", slot.textQtd.text);
+        Assert.Equal("IconeMadeira", slot.image.sprite.name);
+        Jogar("press I", "wait 1");
+        Assert.False(cena.inventario.UIInventario.activeSelf);
+        Assert.Equal(0, cena.inventario.contentTransform.childCount);
+    }
+
+    [Fact]
+    public void ColetarAdicionaAoInventarioETiraDoChao()
+    {
+        Ir(5, -3);
+        Assert.Contains("CanvasUI/MensagemRegra: Aperte E para coletar Madeira", Tela);
+        Jogar("press E", "wait 1");
+        Assert.Contains("CanvasUI/MensagemEvento(Clone): Coletou 3 Madeira", Tela);
+        Assert.Equal(3, Qtd(ItensPlayer, GameController.Recurso.Madeira));
+        Assert.DoesNotContain(Engine.objects, g => g.name == "ColetavelMadeira" && g.activeInHierarchy);
+        Assert.Contains(Engine.objects, g => g.name == "ColetavelGalho" && g.activeInHierarchy);
+    }
+
+    static Transform[] ChildrenOf(Transform t)
+    {
+        var filhos = new Transform[t.childCount];
+        for (int i = 0; i < filhos.Length; i++) filhos[i] = t.GetChild(i);
+        return filhos;
+    }
+}
