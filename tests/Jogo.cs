@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class Jogo
+public abstract class Jogo : IDisposable
 {
     protected readonly StringWriter saida = new StringWriter();
     protected readonly Anfitriao host;
@@ -17,6 +17,9 @@ public abstract class Jogo
     {
         host = new Anfitriao(saida);
     }
+
+    // A script that throws fails the job, as Unity's console would show it.
+    public void Dispose() => Assert.Empty(Engine.erros);
 
     protected Cena cena => host.cena;
     protected string Tela => saida.ToString();

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.destruido;
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.AgendarDestruicao(obj, t);
@@ -57,8 +56,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
             : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
         {
@@ -76,7 +73,6 @@ namespace UnityEngine
             Engine.Registrar(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => ativo;
         public bool activeInHierarchy => ativo && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
@@ -208,9 +204,7 @@ namespace UnityEngine
 
     public sealed class Coroutine { }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float segundos;
 

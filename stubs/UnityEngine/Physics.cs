@@ -50,10 +50,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
-
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     public static class Physics
@@ -84,7 +80,7 @@ namespace UnityEngine
                 if (Dentro(origin, min, max) || !Entrada(origin, d, min, max, out float t) || t > melhor) continue;
                 melhor = t;
                 achou = true;
-                hitInfo = new RaycastHit { collider = c, distance = t, point = origin + d * t };
+                hitInfo = new RaycastHit { collider = c };
             }
             return achou;
         }

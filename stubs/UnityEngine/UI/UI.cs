@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the UI, TextMesh Pro, event-system and event types the scripts use.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
@@ -20,25 +19,13 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
     }
 
-    public class Button : Behaviour
-    {
-        public UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
-    }
+    public class Button : Behaviour { }
 }
 
 namespace UnityEngine.Events
 {
-    public class UnityEvent
-    {
-        readonly List<Action> ouvintes = new List<Action>();
-
-        public void AddListener(Action call) => ouvintes.Add(call);
-
-        public void Invoke()
-        {
-            foreach (var o in ouvintes.ToArray()) o();
-        }
-    }
+    // Only here because the scripts import the namespace.
+    public class UnityEvent { }
 }
 
 namespace UnityEngine.EventSystems
