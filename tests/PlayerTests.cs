@@ -41,7 +41,8 @@ public class PlayerTests : Jogo
         ColetarMadeira();
         Jogar("press I");
         Assert.True(cena.inventario.UIInventario.activeSelf);
-        var slot = Assert.Single(ChildrenOf(cena.inventario.contentTransform)).GetComponent<SlotInventarioUI>();
+        Assert.Equal(1, cena.inventario.contentTransform.childCount);
+        var slot = cena.inventario.contentTransform.GetChild(0).GetComponent<SlotInventarioUI>();
         Assert.Equal("3", slot.textQtd.text);
         Assert.Equal("IconeMadeira", slot.image.sprite.name);
         Jogar("press I", "wait 1");
@@ -59,12 +60,5 @@ public class PlayerTests : Jogo
         Assert.Equal(3, Qtd(ItensPlayer, GameController.Recurso.Madeira));
         Assert.DoesNotContain(Engine.objects, g => g.name == "ColetavelMadeira" && g.activeInHierarchy);
         Assert.Contains(Engine.objects, g => g.name == "ColetavelGalho" && g.activeInHierarchy);
-    }
-
-    static Transform[] ChildrenOf(Transform t)
-    {
-        var filhos = new Transform[t.childCount];
-        for (int i = 0; i < filhos.Length; i++) filhos[i] = t.GetChild(i);
-        return filhos;
     }
 }
