@@ -364,7 +364,7 @@ public class Inventario : MonoBehaviour
         }
     }
 
-    private void ApagarTodosUIContentEstrutura()
+    public void ApagarTodosUIContentEstrutura()
     {
         for(int n=0; n< contentEstrutura.childCount; n++)
         {

@@ -2,8 +2,8 @@
  * Holds the button handlers for the inventory panels, each forwarding to the shared Inventario.
  * The transfer buttons read the selected slot index and fetch the Item at that child position of
  * the matching inventory container. They then pass that Item to the transfer method for the
- * player-to-structure or structure-to-player direction. The close buttons hide the panels and
- * clear their open flags.
+ * player-to-structure or structure-to-player direction. The close buttons hide the panels, clear
+ * their open flags and, as the I and F keys do, destroy the panels' slots and the task list.
  */
 using UnityEngine;
 
@@ -49,6 +49,10 @@ public class btnInventario : MonoBehaviour
         inventario.UIInventario.SetActive(false);
         inventario.abrirInventarioEstrutura = false;
         inventario.UIInventarioEstrutura.SetActive(false);
+        inventario.ApagarTodosUIContentEstrutura();
+        inventario.DestroiTodosTextRecursosNecessarios();
+        inventario.CanvasRecursosNecessarios.SetActive(false);
+        inventario.DestroiTodosUIContentItensInventarioPlayer();
     }
 
     public void FecharInventarioEstrutura()

@@ -32,8 +32,9 @@ public class EstruturaTests : Jogo
     public void RecursoVaiParaEstruturaEVolta()
     {
         ColetarMadeira();
+        PegarItemDoCliente();
         Usar(cena.bancada);
-        Jogar("press F", "click slot 0");
+        Jogar("press E", "press F", "click slot 0");
         Assert.Equal(0, cena.inventario.slotSelecionado);
         Jogar("press T", "wait 1");
         Assert.Equal(3, Qtd(cena.bancada.listaItens, GameController.Recurso.Madeira));
@@ -45,9 +46,14 @@ public class EstruturaTests : Jogo
         Assert.Equal(3, Qtd(ItensPlayer, GameController.Recurso.Madeira));
         Jogar("click slot 0", "click para-estrutura", "wait 1");
         Assert.Equal(3, Qtd(cena.bancada.listaItens, GameController.Recurso.Madeira));
-        Jogar("click fechar-estrutura");
+        Assert.True(cena.inventario.CanvasRecursosNecessarios.activeSelf);
+        Jogar("click fechar-estrutura", "wait 1");
         Assert.False(cena.inventario.UIInventarioEstrutura.activeSelf);
         Assert.False(cena.inventario.UIInventario.activeSelf);
+        Assert.False(cena.inventario.CanvasRecursosNecessarios.activeSelf);
+        Assert.Empty(Tarefas());
+        Jogar("press F", "wait 1");
+        Assert.Equal(1, cena.inventario.contentEstrutura.childCount);
     }
 
     [Fact]

@@ -48,6 +48,8 @@ public class PlayerTests : Jogo
         Jogar("press I", "wait 1");
         Assert.False(cena.inventario.UIInventario.activeSelf);
         Assert.Equal(0, cena.inventario.contentTransform.childCount);
+        Jogar("press I", "click fechar-player", "press I", "wait 1");
+        Assert.Equal(1, cena.inventario.contentTransform.childCount);
     }
 
     [Fact]
