@@ -79,7 +79,11 @@ public class BtnItemLoja : MonoBehaviour
                 return;
             }
         }
-        int valor = System.Convert.ToInt32(inputField.text);
+        // An emptied field counts as below the range, and digits past the int range as above it.
+        if (!int.TryParse(texto, out int valor))
+        {
+            valor = texto.Length == 0 ? -1 : int.MaxValue;
+        }
         // For example, typing 2500 is rewritten to 1000. A typed "0" passes through unchanged.
         if (valor > 1000)
         {

@@ -19,7 +19,7 @@ public class Estrutura : MonoBehaviour
     public GameObject prefabFicticio;
     /// <summary>
     /// These are the stored items. The subtraction below looks up a Recurso component on every
-    /// entry it scans.
+    /// entry it scans and passes over entries without one.
     /// </summary>
     public List<Item> listaItens;
 
@@ -230,11 +230,10 @@ public class Estrutura : MonoBehaviour
                 GameController.gameController.EnviarMensagemRegra("Aperte R para polir");
                 if (Input.GetKeyDown(KeyCode.R))
                 {
-                    // Acts on the open structure's machine, not this one's slot, and only ever
-                    // turns it on.
-                    if (!Inventario.inventario.estrutura.slotPrefabEstrutura.GetChild(0).GetComponent<MaquinaPolir>().ligar)
+                    // Acts on this structure's own machine and only ever turns it on.
+                    if (!slotPrefabEstrutura.GetChild(0).GetComponent<MaquinaPolir>().ligar)
                     {
-                        Inventario.inventario.estrutura.slotPrefabEstrutura.GetChild(0).GetComponent<MaquinaPolir>().ligar = true;
+                        slotPrefabEstrutura.GetChild(0).GetComponent<MaquinaPolir>().ligar = true;
                     }
 
                 }
@@ -268,8 +267,8 @@ public class Estrutura : MonoBehaviour
                     GameController.gameController.EnviarMensagemRegra("Aperte R para pintar");
                     if (Input.GetKeyDown(KeyCode.R))
                     {
-                        // As with the polisher, this writes to the open structure's machine.
-                        Inventario.inventario.estrutura.slotPrefabEstrutura.GetChild(0).GetComponent<MaquinaPintar>().isPainted = true;
+                        // As with the polisher, this writes to this structure's own machine.
+                        slotPrefabEstrutura.GetChild(0).GetComponent<MaquinaPintar>().isPainted = true;
                     }
                 }
             }
@@ -318,10 +317,13 @@ public class Estrutura : MonoBehaviour
         {
             for (int j = 0; j < listaItens.Count; j++)
             {
-                if (RecursosObjeto[i].tipoRecurso == listaItens[j].GetComponent<Recurso>().tipoRecurso)
+                if (listaItens[j].GetComponent<Recurso>() && RecursosObjeto[i].tipoRecurso == listaItens[j].GetComponent<Recurso>().tipoRecurso)
                 {
                     listaItens[j].quantidade -= RecursosObjeto[i].quantidade;
-                    listaItens[j].slotInventarioUI.textQtd.text = listaItens[j].quantidade.ToString();
+                    if (listaItens[j].slotInventarioUI != null)
+                    {
+                        listaItens[j].slotInventarioUI.textQtd.text = listaItens[j].quantidade.ToString();
+                    }
 
                     // A stack that reaches exactly 0 has its UI slot and object destroyed and is
                     // taken out of the list.

@@ -96,12 +96,14 @@ public class Inventario : MonoBehaviour
                 estrutura = null;
                 abrirInventarioEstrutura = false;
                 UIInventarioEstrutura.SetActive(abrirInventarioEstrutura);
+                ApagarTodosUIContentEstrutura();
             }
         }else
         {
             estrutura = null;
             abrirInventarioEstrutura = false;
             UIInventarioEstrutura.SetActive(abrirInventarioEstrutura);
+            ApagarTodosUIContentEstrutura();
         }
     }
 
@@ -179,6 +181,10 @@ public class Inventario : MonoBehaviour
                     if(listaItens[n].GetComponent<Recurso>().tipoRecurso == item.GetComponent<Recurso>().tipoRecurso)
                     {
                         listaItens[n].quantidade -= item.quantidade;
+                        if(listaItens[n].slotInventarioUI != null)
+                        {
+                            listaItens[n].slotInventarioUI.textQtd.text = listaItens[n].quantidade.ToString(); 
+                        }
                         if(listaItens[n].quantidade == 0)
                         {
                             if(listaItens[n].slotInventarioUI != null)
@@ -224,7 +230,7 @@ public class Inventario : MonoBehaviour
           recurso, caso contrario move para o inventario da estrutura */
         foreach(Item itemEstrutura in estrutura.listaItens)
         {
-            if(itemEstrutura.GetComponent<Recurso>())
+            if(itemEstrutura.GetComponent<Recurso>() && Item.GetComponent<Recurso>())
             {
                 if(itemEstrutura.GetComponent<Recurso>().tipoRecurso == Item.GetComponent<Recurso>().tipoRecurso)
                 {
@@ -259,8 +265,6 @@ public class Inventario : MonoBehaviour
           MOVEMOS O ITEM PARA SER EXIBIDO NO INVENTARIO DA ESTRUTURA */
 
 
-        Recurso recursoPlayer = Item.GetComponent<Recurso>(); 
-
         //------------------------------------
         //Move o slotUI para a Estrutura
         SlotInventarioUI slotCopiado = Item.slotInventarioUI;
@@ -269,7 +273,7 @@ public class Inventario : MonoBehaviour
         Item.slotInventarioUI = slotCopiado;
         //------------------------------------
         //Move o recurso para a Estrutura
-        recursoPlayer.transform.SetParent(estrutura.transfInventario);
+        Item.transform.SetParent(estrutura.transfInventario);
 
         //Habilita btnUIEstrutura para o btn do itemUI do player saber q deve ser removido do player
         //caso ocorra de retornar com o item para o player
@@ -335,7 +339,10 @@ public class Inventario : MonoBehaviour
                      *Carrega em tempo real recursos na UI
                      *ao abrir o inventario da estrutura
                      *=====================================*/ 
-                    CarregarTodosUIItensPlayer();
+                    if(!abrirInventarioPlayer)
+                    {
+                        CarregarTodosUIItensPlayer();
+                    }
                     CarregarTodosUIRecursosEstrutura();
 
                     abrirInventarioEstrutura = true;
@@ -484,7 +491,7 @@ public class Inventario : MonoBehaviour
                                 bool qtdOK = false; //Tratando os recursos necessarios
                                 for(int s=0; s < estrutura.listaItens.Count; s++)
                                 {
-                                    if(estrutura.listaItens[s].GetComponent<Recurso>().tipoRecurso == listaRecursosNecessarios[n].tipoRecurso)
+                                    if(estrutura.listaItens[s].GetComponent<Recurso>() && estrutura.listaItens[s].GetComponent<Recurso>().tipoRecurso == listaRecursosNecessarios[n].tipoRecurso)
                                     {
                                         qtdRecursoEstrutura = estrutura.listaItens[s].quantidade; //Atualiza a qtd de recursos existentes na estrutura
                                         if(qtdRecursoEstrutura >= listaRecursosNecessarios[n].quantidade)

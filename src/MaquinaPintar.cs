@@ -36,7 +36,7 @@ public class MaquinaPintar : MonoBehaviour
                 PintarObjeto();
 
                 //IMPLEMENTA TAREFA DE PINTURA
-                if(estrutura.GetComponent<DescarregarCarga>().item.tarefas.tarefaPintura != null)
+                if(estrutura.GetComponent<DescarregarCarga>().item != null && estrutura.GetComponent<DescarregarCarga>().item.tarefas.tarefaPintura != null)
                 {
                     estrutura.GetComponent<DescarregarCarga>().item.tarefas.tarefaPintura.concluido = true;
                 }
@@ -63,6 +63,10 @@ public class MaquinaPintar : MonoBehaviour
 
     void PintarObjeto()
     {
+        if(estrutura.GetComponent<DescarregarCarga>().item == null)
+        {
+            return;
+        }
         estrutura.GetComponent<DescarregarCarga>().item.GetComponent<MeshRenderer>().sharedMaterial.SetColor("_BaseColor", new Color (0.2135991f, 0.547955f, 0.6037736f, 1));
         estrutura.GetComponent<DescarregarCarga>().item.isPainted = true;
     }

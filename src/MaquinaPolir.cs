@@ -24,7 +24,7 @@ public class MaquinaPolir : MonoBehaviour
     {
         if(ligar)
         {
-            boinaGiratoria.localEulerAngles += new Vector3(boinaGiratoria.localEulerAngles.x, speedRotate , boinaGiratoria.localEulerAngles.z);
+            boinaGiratoria.localEulerAngles += new Vector3(0, speedRotate , 0);
             timer += Time.deltaTime;
             if(timer >= timeToEnd)
             {
@@ -40,6 +40,10 @@ public class MaquinaPolir : MonoBehaviour
 
     void PolirObjeto()
     {
+        if(estrutura.GetComponent<DescarregarCarga>().item == null)
+        {
+            return;
+        }
         estrutura.GetComponent<DescarregarCarga>().item.GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_Smoothness", 0.8f);
         estrutura.GetComponent<DescarregarCarga>().item.isPolished = true;
 

@@ -161,7 +161,7 @@ public class Player : MonoBehaviour
                 itemNaMao = novoItem;
                 npcController.item = null;
             }
-            else if(carryingObjects && npcController.item == null)
+            else if(itemNaMao != null && npcController.item == null)
             {
                 
 
@@ -307,7 +307,7 @@ public class Player : MonoBehaviour
             if (hit.collider.CompareTag("Descarregar_Carga"))
             {
                 var descarregarCarga = hit.collider.GetComponent<DescarregarCarga>();
-                if(descarregarCarga.item == null && carryingObjects)
+                if(descarregarCarga.item == null && itemNaMao != null)
                 {
                     GameController.gameController.EnviarMensagemRegra("Colocar item aperte E");
 

@@ -90,7 +90,7 @@ public class Serradeira : MonoBehaviour
         // list.
         foreach(Item item in estrutura.listaItens)
         {
-            if(item.GetComponent<Recurso>().tipoRecurso == GameController.Recurso.Galho)
+            if(item.GetComponent<Recurso>() && item.GetComponent<Recurso>().tipoRecurso == GameController.Recurso.Galho)
             {
                 item.quantidade -= 1;
                 if(item.slotInventarioUI != null)
@@ -114,11 +114,11 @@ public class Serradeira : MonoBehaviour
             }
         }
         // One wood is added whether or not a branch was found. An existing stack is incremented;
-        // its UI text is refreshed only while an open structure inventory is a saw.
+        // its UI text is refreshed only while this saw's structure inventory is open.
         if(estrutura.VerificaSeContemRecursoEstrutura(GameController.Recurso.Madeira, out posicaoItem))
         {
             estrutura.listaItens[posicaoItem.Value].quantidade += 1;
-            if(Inventario.inventario.abrirInventarioEstrutura && Inventario.inventario.estrutura.tipoEstrutura == GameController.Estrutura.Serradeira)
+            if(Inventario.inventario.abrirInventarioEstrutura && Inventario.inventario.estrutura == estrutura)
             {
                 estrutura.listaItens[posicaoItem.Value].slotInventarioUI.textQtd.text = estrutura.listaItens[posicaoItem.Value].quantidade.ToString();
             }
@@ -130,7 +130,7 @@ public class Serradeira : MonoBehaviour
             GameObject GOmadeira = Instantiate(GameController.gameController.GOItemMadeira, estrutura.transfInventario);
             estrutura.listaItens.Add(GOmadeira.GetComponent<Item>());
 
-            if (Inventario.inventario.abrirInventarioEstrutura && Inventario.inventario.estrutura.tipoEstrutura == GameController.Estrutura.Serradeira)
+            if (Inventario.inventario.abrirInventarioEstrutura && Inventario.inventario.estrutura == estrutura)
             {
                 // The UI slot is built only while the panel is open. Item and slot are linked both
                 // ways, and btnUIEstrutura marks it as a structure slot.

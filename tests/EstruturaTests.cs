@@ -34,7 +34,9 @@ public class EstruturaTests : Jogo
         ColetarMadeira();
         PegarItemDoCliente();
         Usar(cena.bancada);
-        Jogar("press E", "press F", "click slot 0");
+        Jogar("press E", "press I", "press F", "wait 1");
+        Assert.Equal(1, cena.inventario.contentTransform.childCount);
+        Jogar("click slot 0");
         Assert.Equal(0, cena.inventario.slotSelecionado);
         Jogar("press T", "wait 1");
         Assert.Equal(3, Qtd(cena.bancada.listaItens, GameController.Recurso.Madeira));
@@ -53,6 +55,10 @@ public class EstruturaTests : Jogo
         Assert.False(cena.inventario.CanvasRecursosNecessarios.activeSelf);
         Assert.Empty(Tarefas());
         Jogar("press F", "wait 1");
+        Assert.Equal(1, cena.inventario.contentEstrutura.childCount);
+        // Walked away with the structure panel open, its slots go with it.
+        Jogar("press I", "walk 0 1 20", "walk 0 -1 20", "wait 30", "press F", "wait 1");
+        Assert.True(cena.inventario.UIInventarioEstrutura.activeSelf);
         Assert.Equal(1, cena.inventario.contentEstrutura.childCount);
     }
 
@@ -129,6 +135,9 @@ public class EstruturaTests : Jogo
         Jogar("press E");
         RepararNaBancada();
         Usar(cena.polidora);
+        // Taken off while the polisher runs, the item is not polished.
+        Jogar("press E", "press R", "wait 60", "press E", "wait 200");
+        Assert.False(cena.player.itemNaMao.isPolished);
         Jogar("press E", "press R", "wait 170");
         var item = Mesa(cena.polidora).item;
         Assert.False(item.isPolished);
@@ -137,6 +146,14 @@ public class EstruturaTests : Jogo
         Assert.True(item.tarefas.tarefaPolimento.concluido);
         Assert.Equal(0.8f, item.GetComponent<MeshRenderer>().sharedMaterial.GetFloat("_Smoothness"));
         Assert.Equal("35", cena.inventario.textRecompensaTotal.text);
+
+        // R in front of the polisher also runs the paint machine that holds a whole item.
+        Jogar("press E");
+        Usar(cena.pintura);
+        Jogar("press E");
+        Usar(cena.polidora);
+        Jogar("press R", "wait 200");
+        Assert.True(Mesa(cena.pintura).item.isPainted);
     }
 
     [Fact]
@@ -155,6 +172,15 @@ public class EstruturaTests : Jogo
         var prato = cena.pintura.slotPrefabEstrutura.GetChild(0).GetChild(4).GetChild(0).GetChild(0);
         Assert.Equal(cor, prato.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.color);
         Assert.Equal("40", cena.inventario.textRecompensaTotal.text);
+
+        // Taken off as the painting ends; R in front of the paint machine also runs the polisher
+        // that holds a whole item.
+        Jogar("press E");
+        Usar(cena.polidora);
+        Jogar("press E");
+        Usar(cena.pintura);
+        Jogar("press R", "wait 200");
+        Assert.True(Mesa(cena.polidora).item.isPolished);
     }
 
     [Fact]

@@ -21,6 +21,11 @@ public class LojaTests : Jogo
         Assert.Equal("1", Entrada(1).inputField.text);
         Assert.Equal(1000, Entrada(2).quantidade);
         Assert.Equal("1000", Entrada(2).inputField.text);
+        Jogar("type 3 99999999999");
+        Assert.Equal(1000, Entrada(3).quantidade);
+        Jogar("type 3");
+        Assert.Equal(1, Entrada(3).quantidade);
+        Assert.Equal("1", Entrada(3).inputField.text);
         Jogar("click comprar 2", "wait 1");
         Assert.Contains("CanvasUI/MensagemEvento(Clone): Dinheiro insuficiente", Tela);
         Assert.Equal(100, cena.gameController.CarteiraPlayer);

@@ -33,6 +33,16 @@ public class PlayerTests : Jogo
         Assert.Equal(0, mesa.itemPrefab3D.childCount);
         Assert.Equal("Cadeira", cena.player.itemNaMao.itemName);
         Assert.True(cena.player.carryingObjects);
+
+        // Carrying a structure, E gives nothing to a table or to the client.
+        Jogar("press E", "press M");
+        Usar(cena.serradeira);
+        Jogar("press E", "wait 1");
+        Assert.True(cena.serradeira.GetComponent<DescarregarCarga>().item == null);
+        IrAoBalcao();
+        Jogar("press E", "wait 1");
+        Assert.True(Clientes()[0].item == null);
+        Assert.Same(cena.bancada.transform.parent, cena.player.estruturaPrefab);
     }
 
     [Fact]
