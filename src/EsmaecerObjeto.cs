@@ -36,8 +36,8 @@ public class EsmaecerObjeto : MonoBehaviour
     {
         // The mask holds only the player's layer, so any collider on that layer within
         // raioDeteccao counts as the player being near.
-        int camadaIgnoraPlayer = 1 << Player.player.gameObject.layer;
-        hitColliders = Physics.OverlapSphere(transform.position, raioDeteccao, layerMask: camadaIgnoraPlayer);
+        int camadaPlayer = 1 << Player.player.gameObject.layer;
+        hitColliders = Physics.OverlapSphere(transform.position, raioDeteccao, layerMask: camadaPlayer);
         if (hitColliders.Length > 0)
         {
             playerProximo = true;

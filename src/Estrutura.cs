@@ -278,7 +278,7 @@ public class Estrutura : MonoBehaviour
     /// Returns the index of the first stored item whose Recurso type matches and skips items
     /// without Recurso. An empty or null list gives false with a null index.
     /// </summary>
-    public bool VerificaSeContemRecursoEstrutura(GameController.Recurso Recurso, out int? nDaLista)
+    public bool VerificaSeContemRecursoEstrutura(GameController.Recurso tipoRecurso, out int? nDaLista)
     {
         if (listaItens != null)
         {
@@ -289,7 +289,7 @@ public class Estrutura : MonoBehaviour
                 {
                     if (listaItens[i].GetComponent<Recurso>())
                     {
-                        if (Recurso == listaItens[i].GetComponent<Recurso>().tipoRecurso)
+                        if (tipoRecurso == listaItens[i].GetComponent<Recurso>().tipoRecurso)
                         {
                             nDaLista = i;
                             return true;

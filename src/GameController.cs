@@ -184,13 +184,13 @@ public class GameController : MonoBehaviour
         addItemInventario(null, client.GetComponent<NPCController>(), item);
     }
     
-    public static void addItemInventario(Player player, NPCController nPCController, Item item) {
+    public static void addItemInventario(Player player, NPCController npcController, Item item) {
         #region Player NPC selection
-        //player false ---- nPCController true
+        //player false ---- npcController true
         if(player == null) {
             //Estrategia modidicar o script do prefab e isntanciar o prefab referenciado
             //A estrategia modificar os scriptableobjects mas Unity reseta todos os valores modificados apos o playmode
-            GameObject item3D = Instantiate(item.gameObject, nPCController.slotItemMao);
+            GameObject item3D = Instantiate(item.gameObject, npcController.slotItemMao);
             item3D.name = item.itemName;
             Item itemClone = item3D.GetComponent<Item>();
 
@@ -207,7 +207,7 @@ public class GameController : MonoBehaviour
             Material materialInstanciado = Instantiate(item.prefab3dNormal.GetComponent<MeshRenderer>().sharedMaterial);
             itemClone.gameObject.GetComponent<MeshRenderer>().sharedMaterial = materialInstanciado;
 
-            nPCController.item = itemClone;
+            npcController.item = itemClone;
         }
         #endregion
     }

@@ -205,7 +205,7 @@ public class Inventario : MonoBehaviour
 
     }
 
-    public void TransferirRecurso_Player_p_Estrutura(Item Item)
+    public void TransferirRecurso_Player_p_Estrutura(Item item)
     {
         /*------------------------------------------
           Transfere os recursos do INVENTARIO do 
@@ -230,20 +230,20 @@ public class Inventario : MonoBehaviour
           recurso, caso contrario move para o inventario da estrutura */
         foreach(Item itemEstrutura in estrutura.listaItens)
         {
-            if(itemEstrutura.GetComponent<Recurso>() && Item.GetComponent<Recurso>())
+            if(itemEstrutura.GetComponent<Recurso>() && item.GetComponent<Recurso>())
             {
-                if(itemEstrutura.GetComponent<Recurso>().tipoRecurso == Item.GetComponent<Recurso>().tipoRecurso)
+                if(itemEstrutura.GetComponent<Recurso>().tipoRecurso == item.GetComponent<Recurso>().tipoRecurso)
                 {
-                    itemEstrutura.quantidade += Item.quantidade;
+                    itemEstrutura.quantidade += item.quantidade;
                     itemEstrutura.slotInventarioUI.textQtd.text = itemEstrutura.quantidade.ToString();
                     if(itemEstrutura.quantidade == 0)
                     {
                         Destroy(itemEstrutura.slotInventarioUI.gameObject);
                         estrutura.listaItens.Remove(itemEstrutura);
                     } 
-                    Destroy(Item.slotInventarioUI.gameObject);
-                    Destroy(Item.gameObject);
-                    listaItens.Remove(Item);
+                    Destroy(item.slotInventarioUI.gameObject);
+                    Destroy(item.gameObject);
+                    listaItens.Remove(item);
 
                     procurandoRecurso = true;
                     break;
@@ -267,13 +267,13 @@ public class Inventario : MonoBehaviour
 
         //------------------------------------
         //Move o slotUI para a Estrutura
-        SlotInventarioUI slotCopiado = Item.slotInventarioUI;
+        SlotInventarioUI slotCopiado = item.slotInventarioUI;
 
         slotCopiado.transform.SetParent(contentEstrutura);
-        Item.slotInventarioUI = slotCopiado;
+        item.slotInventarioUI = slotCopiado;
         //------------------------------------
         //Move o recurso para a Estrutura
-        Item.transform.SetParent(estrutura.transfInventario);
+        item.transform.SetParent(estrutura.transfInventario);
 
         //Habilita btnUIEstrutura para o btn do itemUI do player saber q deve ser removido do player
         //caso ocorra de retornar com o item para o player
@@ -281,8 +281,8 @@ public class Inventario : MonoBehaviour
 
 
         //Remove o item do inventario do player e armazena na estrutura
-        listaItens.Remove(Item);
-        estrutura.listaItens.Add(Item);
+        listaItens.Remove(item);
+        estrutura.listaItens.Add(item);
 
         //============= Sistema de tarefas
         UIMostraTarefas();
@@ -296,16 +296,16 @@ public class Inventario : MonoBehaviour
 
         AdicionarItemInventarioPlayer(item, item.quantidade);
         Item itemProcurado = item;
-        Item itemClonadoNoPlayer = estrutura.listaItens.Find(b => b.itemName == itemProcurado.itemName);
+        Item itemEstrutura = estrutura.listaItens.Find(b => b.itemName == itemProcurado.itemName);
 
-        if(itemClonadoNoPlayer.slotInventarioUI != null)
+        if(itemEstrutura.slotInventarioUI != null)
         {
-            Destroy(itemClonadoNoPlayer.slotInventarioUI.gameObject);
+            Destroy(itemEstrutura.slotInventarioUI.gameObject);
         }
 
 
-        Destroy(itemClonadoNoPlayer.gameObject);
-        estrutura.listaItens.Remove(itemClonadoNoPlayer);
+        Destroy(itemEstrutura.gameObject);
+        estrutura.listaItens.Remove(itemEstrutura);
     }
 
     /*-------------------------------------------------------

@@ -322,7 +322,7 @@ public class NPCController : MonoBehaviour
         }
         return false;
     }
-    void MovimentoCriadoPeloChatGPT()
+    void MovimentoAleatorio()
     {
         if (!isMoving)
         {

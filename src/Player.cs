@@ -509,11 +509,11 @@ public class Player : MonoBehaviour
                     if (Input.GetKeyDown(KeyCode.E))
                     {
                         
-                        var _cimento = GameController.gameController.PrefabCimento.transform.GetChild(0).GetComponent<Item>();
+                        var cimento = GameController.gameController.PrefabCimento.transform.GetChild(0).GetComponent<Item>();
 
-                        if (Inventario.inventario.VerificaSeContemRecursoInventarioPlayer(_cimento, out int? indiceLugarNoSlots))
+                        if (Inventario.inventario.VerificaSeContemRecursoInventarioPlayer(cimento, out int? indiceLugarNoSlots))
                         {
-                            Inventario.inventario.RemoverRecursoInventarioPlayer(_cimento, 1);
+                            Inventario.inventario.RemoverRecursoInventarioPlayer(cimento, 1);
 
                             
 

@@ -20,8 +20,8 @@ public class TopDownCamera : MonoBehaviour
         Vector3 target = this.target.position;
         // The offset uses world axes, so it ignores the target's rotation; a target at the origin
         // puts the camera at (0, 10, -20).
-        Vector3 postion = target - Vector3.forward * distance + Vector3.up * height;
-        transform.position = postion;
+        Vector3 posicao = target - Vector3.forward * distance + Vector3.up * height;
+        transform.position = posicao;
         transform.LookAt(target);
     }
 }
