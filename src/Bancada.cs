@@ -38,14 +38,14 @@ public class Bancada : MonoBehaviour
             Player.player.darMarretada = true;
 
             //consertar item
-            descarregarCarga.item.GetComponent<Item>().porcentagemReparo += 0.005f;
-            Inventario.inventario.BarraProgressoReparo(descarregarCarga.Canvastarget, descarregarCarga.item.GetComponent<Item>().porcentagemReparo);
-            if (descarregarCarga.item.GetComponent<Item>().porcentagemReparo >= 1)
+            descarregarCarga.item.porcentagemReparo += 0.005f;
+            Inventario.inventario.BarraProgressoReparo(descarregarCarga.Canvastarget, descarregarCarga.item.porcentagemReparo);
+            if (descarregarCarga.item.porcentagemReparo >= 1)
             {
                 // Clamps any overshoot (for example 1.004) so the stored and displayed value never
                 // goes past full.
-                descarregarCarga.item.GetComponent<Item>().porcentagemReparo = 1f;
-                descarregarCarga.item.GetComponent<Item>().isBroken = false;
+                descarregarCarga.item.porcentagemReparo = 1f;
+                descarregarCarga.item.isBroken = false;
                 descarregarCarga.item.tarefas.tarefaReparo.reparado = true;
 
                 estrutura.SubtraiRecursosEstrutura(descarregarCarga.item.tarefas.tarefaReparo.listaRecursosNecessarios);

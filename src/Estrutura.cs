@@ -98,7 +98,7 @@ public class Estrutura : MonoBehaviour
                     if (estrutura.GetComponent<Serradeira>())
                     {
                         // The new saw model needs a link back to this structure.
-                        estrutura.GetComponent<Serradeira>().estrutura = this.gameObject.GetComponent<Estrutura>();
+                        estrutura.GetComponent<Serradeira>().estrutura = this;
                     }
                     GetComponent<BoxCollider>().enabled = true;
                 }
@@ -142,7 +142,7 @@ public class Estrutura : MonoBehaviour
                 }
                 
                 //tarefa consertar item
-                if (descarregarCarga.item.GetComponent<Item>().isBroken)
+                if (descarregarCarga.item.isBroken)
                 {
                     // Repair is offered only once the item's task is marked ready. In every other
                     // case consertar is forced off, so Bancada stops making progress.

@@ -432,7 +432,7 @@ public class GameController : MonoBehaviour
     private void InstanciarItensLojaTiozao() {
         for (int i = 0; i < listaItensCompra.Count; i++) {
             GameObject btnItem = Instantiate(btnItemLojaPrefab, contentLojaTiozao); //Instancia prefab de compra de itens
-            GameObject GOItem = Instantiate(listaItensCompra[i], btnItem.GetComponent<BtnItemLoja>().slotItem); //Instancia o gameobject do item
+            Instantiate(listaItensCompra[i], btnItem.GetComponent<BtnItemLoja>().slotItem); //Instancia o gameobject do item
         } //fim for
 
         CalcularHeightContentLojaTiozao();
@@ -458,9 +458,7 @@ public class GameController : MonoBehaviour
 
         //Aq cálcula ateh a altura correta
         RectTransform rt = contentLojaTiozao.GetComponent<RectTransform>();
-        Rect rec = rt.rect;
-        rec.height = heightContent;
-        rt.sizeDelta = new Vector2(rt.sizeDelta.x, rec.height);
+        rt.sizeDelta = new Vector2(rt.sizeDelta.x, heightContent);
 
     } //fim calcular height content loja tiozao
 

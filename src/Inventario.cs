@@ -160,7 +160,7 @@ public class Inventario : MonoBehaviour
         slot.GetComponent<SlotInventarioUI>().item = item;
         slot.GetComponent<SlotInventarioUI>().textQtd.text = item.quantidade.ToString();
         slot.GetComponent<SlotInventarioUI>().image.sprite = item.sprite;
-        slot.GetComponent<SlotInventarioUI>().inventario = transform.GetComponent<Inventario>(); 
+        slot.GetComponent<SlotInventarioUI>().inventario = this; 
         slot.GetComponent<SlotInventarioUI>().btnUIEstrutura = false;
 
         slotSelecionadoEstrutura = null;
@@ -267,17 +267,14 @@ public class Inventario : MonoBehaviour
 
         //------------------------------------
         //Move o slotUI para a Estrutura
-        SlotInventarioUI slotCopiado = item.slotInventarioUI;
-
-        slotCopiado.transform.SetParent(contentEstrutura);
-        item.slotInventarioUI = slotCopiado;
+        item.slotInventarioUI.transform.SetParent(contentEstrutura);
         //------------------------------------
         //Move o recurso para a Estrutura
         item.transform.SetParent(estrutura.transfInventario);
 
         //Habilita btnUIEstrutura para o btn do itemUI do player saber q deve ser removido do player
         //caso ocorra de retornar com o item para o player
-        slotCopiado.btnUIEstrutura = true;
+        item.slotInventarioUI.btnUIEstrutura = true;
 
 
         //Remove o item do inventario do player e armazena na estrutura
@@ -295,8 +292,7 @@ public class Inventario : MonoBehaviour
     {
 
         AdicionarItemInventarioPlayer(item, item.quantidade);
-        Item itemProcurado = item;
-        Item itemEstrutura = estrutura.listaItens.Find(b => b.itemName == itemProcurado.itemName);
+        Item itemEstrutura = estrutura.listaItens.Find(b => b.itemName == item.itemName);
 
         if(itemEstrutura.slotInventarioUI != null)
         {
@@ -388,7 +384,7 @@ public class Inventario : MonoBehaviour
             instanciar.GetComponent<SlotInventarioUI>().item.slotInventarioUI = instanciar.GetComponent<SlotInventarioUI>();
             instanciar.GetComponent<SlotInventarioUI>().textQtd.text = estrutura.listaItens[n].quantidade.ToString();
             instanciar.GetComponent<SlotInventarioUI>().image.sprite = estrutura.listaItens[n].sprite;
-            instanciar.GetComponent<SlotInventarioUI>().inventario = transform.GetComponent<Inventario>(); 
+            instanciar.GetComponent<SlotInventarioUI>().inventario = this; 
             instanciar.GetComponent<SlotInventarioUI>().btnUIEstrutura = true;
         }
 
@@ -404,7 +400,7 @@ public class Inventario : MonoBehaviour
             instanciar.GetComponent<SlotInventarioUI>().item.slotInventarioUI = instanciar.GetComponent<SlotInventarioUI>();
             instanciar.GetComponent<SlotInventarioUI>().textQtd.text = listaItens[n].quantidade.ToString();
             instanciar.GetComponent<SlotInventarioUI>().image.sprite = listaItens[n].sprite;
-            instanciar.GetComponent<SlotInventarioUI>().inventario = transform.GetComponent<Inventario>(); 
+            instanciar.GetComponent<SlotInventarioUI>().inventario = this; 
             instanciar.GetComponent<SlotInventarioUI>().btnUIEstrutura = false;
         }
     }

@@ -267,10 +267,6 @@ public class Player : MonoBehaviour
             carryingObjects = true;
             if(itemNaMao != null)
             {
-                if (itemPrefab3D.childCount > 0 && itemPrefab3D.GetChild(0).GetComponent<Estrutura>())
-                {
-                    var estrutura = itemPrefab3D.GetChild(0).GetComponent<Estrutura>();
-                }
                 if (itemPrefab3D.childCount == 0)
                 {
                     if (itemNaMao.isBroken)
@@ -496,7 +492,7 @@ public class Player : MonoBehaviour
                             Destroy(hitCollider.transform.GetChild(i).gameObject);
                         }
 
-                        var obj = Instantiate(GameController.gameController.GOChao, hitCollider.transform);
+                        Instantiate(GameController.gameController.GOChao, hitCollider.transform);
 
                         Destroy(hitCollider.GetComponent<BoxCollider>());
 

@@ -105,7 +105,7 @@ public class Serradeira : MonoBehaviour
                         Destroy(item.slotInventarioUI.gameObject);
                     }
                     
-                    Destroy(item.GetComponent<Recurso>().gameObject);
+                    Destroy(item.gameObject);
                     estrutura.listaItens.Remove(item);
                 }
                 Inventario.inventario.slotSelecionadoEstrutura = null;
